@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public static class Host {
-    public const string Commands = "commands: play, restart, hold X Y N, release, wait N";
+    private const string Commands = "commands: play, restart, hold X Y N, release, wait N";
 
     // In the order of Screens: MAIN, GAME, END, PASS.
     private static GameObject[] screens;

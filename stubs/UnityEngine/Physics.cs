@@ -55,10 +55,10 @@ namespace UnityEngine {
             var _now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < _boxes.Count; i++) {
                 for (int j = i + 1; j < _boxes.Count; j++) {
-                    var a = _boxes[i];
-                    var b = _boxes[j];
-                    if (a.gameObject != b.gameObject && (a.attachedRigidbody || b.attachedRigidbody) && Overlap(a, b)) {
-                        _now.Add((a, b));
+                    var _first = _boxes[i];
+                    var _second = _boxes[j];
+                    if (_first.gameObject != _second.gameObject && (_first.attachedRigidbody || _second.attachedRigidbody) && Overlap(_first, _second)) {
+                        _now.Add((_first, _second));
                     }
                 }
             }
@@ -66,22 +66,22 @@ namespace UnityEngine {
             var _ended = touching.Except(_now).Where(p => p.Item1.isTrigger || p.Item2.isTrigger).ToList();
             touching = _now;
 
-            foreach (var (a, b) in _began) {
-                if (!a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) {
+            foreach (var (_first, _second) in _began) {
+                if (!_first.gameObject.activeInHierarchy || !_second.gameObject.activeInHierarchy) {
                     continue;
                 }
-                if (a.isTrigger || b.isTrigger) {
-                    a.gameObject.Send("OnTriggerEnter", b);
-                    b.gameObject.Send("OnTriggerEnter", a);
+                if (_first.isTrigger || _second.isTrigger) {
+                    _first.gameObject.Send("OnTriggerEnter", _second);
+                    _second.gameObject.Send("OnTriggerEnter", _first);
                 } else {
-                    a.gameObject.Send("OnCollisionEnter", new Collision { rigidbody = b.attachedRigidbody });
-                    b.gameObject.Send("OnCollisionEnter", new Collision { rigidbody = a.attachedRigidbody });
+                    _first.gameObject.Send("OnCollisionEnter", new Collision { rigidbody = _second.attachedRigidbody });
+                    _second.gameObject.Send("OnCollisionEnter", new Collision { rigidbody = _first.attachedRigidbody });
                 }
             }
-            foreach (var (a, b) in _ended) {
-                if (a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy) {
-                    a.gameObject.Send("OnTriggerExit", b);
-                    b.gameObject.Send("OnTriggerExit", a);
+            foreach (var (_first, _second) in _ended) {
+                if (_first.gameObject.activeInHierarchy && _second.gameObject.activeInHierarchy) {
+                    _first.gameObject.Send("OnTriggerExit", _second);
+                    _second.gameObject.Send("OnTriggerExit", _first);
                 }
             }
         }
