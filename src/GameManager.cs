@@ -61,31 +61,29 @@ public class GameManager : MonoBehaviour
 
     public void RestartGame()
     {
-        #region
         // Replays currentLevel without calling LevelManager, so the level does not advance;
         // PlayGame must have run first.
         zombieCount = currentLevel.zombieCount;
-         Values.zombieMass = currentLevel.zombieMass;
-    // Old zombies are deactivated before the list is cleared so they don't stay in the scene.
-    for (int i = 0; i < currentZombies.Count; i++)
-    {
-        currentZombies[i].SetActive(false);
-    }
-    currentZombies.Clear();
-    for (int i = 0; i < zombieCount; i++)
-    {
-        var position = Vector3.zero;
-        position.x = UnityEngine.Random.Range(minX, -minX);
-        position.y = -3;
-        position.z = UnityEngine.Random.Range(minMaxZ.x, minMaxZ.y);
-        GameObject zombie = ObjectPool.Instance.Instantiate("Zombie", position, true);
-        currentZombies.Add(zombie);
-    }
+        Values.zombieMass = currentLevel.zombieMass;
+        // Old zombies are deactivated before the list is cleared so they don't stay in the scene.
+        for (int i = 0; i < currentZombies.Count; i++)
+        {
+            currentZombies[i].SetActive(false);
+        }
+        currentZombies.Clear();
+        for (int i = 0; i < zombieCount; i++)
+        {
+            var position = Vector3.zero;
+            position.x = UnityEngine.Random.Range(minX, -minX);
+            position.y = -3;
+            position.z = UnityEngine.Random.Range(minMaxZ.x, minMaxZ.y);
+            GameObject zombie = ObjectPool.Instance.Instantiate("Zombie", position, true);
+            currentZombies.Add(zombie);
+        }
 
-    squirter.InitSquirter();
+        squirter.InitSquirter();
 
-    ScreensManager.Instance.ChangeScreen(Screens.GAME);
-        #endregion
+        ScreensManager.Instance.ChangeScreen(Screens.GAME);
     }
 
     public void GameOver()
