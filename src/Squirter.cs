@@ -37,7 +37,6 @@ public class Squirter : MonoBehaviour {
                 // One unit per frame, so drain speed depends on frame rate; 100 units last 100
                 // frames.
                 capacity--;
-                float screenRatio = Input.mousePosition.x / screenWidth;
                 var _mousePos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 25));
                 airportTower.LookAt(_mousePos);
                 float _rot = airportTower.rotation.eulerAngles.y;
