@@ -14,15 +14,9 @@ public class Squirter : MonoBehaviour {
     public Transform squirtTransform, airportTower;
     public Vector2 minMaxRotation;
 
-    private float screenWidth;
-
     private Coroutine rechargeRoutine;
 
     BoolWrapper filling = new BoolWrapper();
-
-    void Start() {
-        screenWidth = Screen.width;
-    }
 
     void Update() {
         if (Input.GetMouseButton(0)) {
